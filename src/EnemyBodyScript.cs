@@ -44,6 +44,7 @@ public class EnemyBodyScript : MonoBehaviour
 
 	public virtual void Update()
 	{
+		enemyHealth = ((char_data_script)parentToFollow.GetComponent(typeof(char_data_script))).hp;
 		float smoothedX = Mathf.SmoothDamp(transform.position.x, parentToFollow.position.x, ref velocityX, moveDamp);
 		Vector3 position = transform.position;
 		position.x = smoothedX;

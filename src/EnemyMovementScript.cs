@@ -110,6 +110,12 @@ public class EnemyMovementScript: MonoBehaviour
 
                         case behaviourType.searcherTillFirstTargetBehaviour:
                         {
+                            searcherTillFirstTargetBehaviour();
+                            break;
+                        }
+
+                        case behaviourType.stationaryTillFirstTargetBehaviour:
+                        {
                             stationaryTillFirstTargetBehaviour();
                             break;
                         }
@@ -529,10 +535,17 @@ public class EnemyMovementScript: MonoBehaviour
     }
     public virtual void  attack()
     {
+        if(!attacking)
+        {
+            audio.PlayOneShot(attackSound);
+        }
+
+        attacking = true;
     }
     public virtual void  moveTo(GameObject destinationCell,Vector3 destination)
     {
         anim.SetBool(hash.attackingBool,false);
+        attacking = false;
         hitBox.SetActive(anim.GetCurrentAnimatorStateInfo(0).nameHash == hash.attackingState);
         if(!myVision.inSight && goalDoor == null)
         {
@@ -652,6 +665,15 @@ public class EnemyMovementScript: MonoBehaviour
     }
     public virtual void  Alert(Vector3 pos)
     {
+        aware = true;
+        if(focusedTarget == null)
+        {
+            focusedTarget = mainPlayer;
+        }
+
+        myVision.lastSeen = pos;
+        arrivedLastDestination = false;
+        currentMoveSpeed = Mathf.Max(currentMoveSpeed - speedDamage,minMoveSpeed);
     }
     public virtual Vector3 FindRandomSpotInCurrentCell()
     {

@@ -337,7 +337,7 @@ public class EnemyMovementWOMecaScript: MonoBehaviour
                 }
                 else
                 {
-                    if(hit.transform.tag == "Door" || hit.transform.tag == "Level Parts" || hit.transform.tag == "Static Object")
+                    if(hit.transform.tag == "Door" || hit.transform.tag == "LevelParts" || hit.transform.tag == "Static Object")
                     {
                         myAnimController.currentSpeed = 0;
                         if(waitToGoRandom >= timeToGoRandom)

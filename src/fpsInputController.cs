@@ -53,7 +53,7 @@ public class FPSInputController : MonoBehaviour {
 			if(weaponList[i] != string.Empty) {
 				var data = weaponList[i].Split(',');
 				var tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/Weapons/" + data[0]));
-				if(((pickup_script)tempObj.GetComponent(typeof(pickup_script))).type == 2) {
+				if(((weapon_script)tempObj.GetComponent(typeof(weapon_script))).type == 2) {
 					var myTempGunScript = (gun_script)tempObj.GetComponent(typeof(gun_script));
 					myTempGunScript.currentClip = int.Parse(data[1]);
 					myTempGunScript.currentExtraAmmo = int.Parse(data[2]);

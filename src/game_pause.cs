@@ -23,7 +23,7 @@ public virtual void ResumeAllAudio (){
             aS.Play();
         }
 }
-public virtual void  FixedUpdate (){
+public virtual void  Update (){
     if (Input.GetKeyUp(KeyCode.Escape))
         {
             if(pause==true)
