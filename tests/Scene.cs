@@ -85,4 +85,89 @@ public class SceneTest
 		rig.dialog = dialog.AddComponent<dialog_system_script>();
 		return rig;
 	}
+
+	public static pickup_script Pickup(string name, int type, Vector3 position)
+	{
+		var obj = Obj(name, position);
+		obj.AddComponent<Rigidbody>().useGravity = false;
+		obj.AddComponent<AudioSource>();
+		var pickup = obj.AddComponent<pickup_script>();
+		pickup.type = type;
+		pickup.outsideBox = Box("Outside", Vector3.zero, new Vector3(0.3f, 0.3f, 0.3f), "Untagged", 0, false, obj.transform);
+		pickup.hud_texture = new Texture(name);
+		return pickup;
+	}
+
+	public static GameObject Weapon(string name, int type, Vector3 position)
+	{
+		var weapon = Pickup(name, 1, position).gameObject;
+		var script = weapon.AddComponent<weapon_script>();
+		script.type = type;
+		script.hold_spot = Obj("Hold", Vector3.zero, "Untagged", weapon.transform).transform;
+		if (type == 0)
+		{
+			var blade = Box("Blade", new Vector3(0, 0, 0.6f), new Vector3(0.2f, 0.2f, 0.8f), "Untagged", 0, true, weapon.transform);
+			blade.SetActive(false);
+			weapon.AddComponent<melee_script>().HitBoxes = new[] { blade };
+			return weapon;
+		}
+		var gun = weapon.AddComponent<gun_script>();
+		gun.bulletSpawn = Obj("Spawn", new Vector3(0, 0, 0.5f), "Untagged", weapon.transform);
+		gun.bullet = Engine.MakePrefab(Obj("Bullet", Vector3.zero));
+		gun.bullet.AddComponent<BulletScript>();
+		return weapon;
+	}
+
+	public static flash_light_script Flashlight(string name, int type, Vector3 position)
+	{
+		var flash = Pickup(name, 2, position).gameObject.AddComponent<flash_light_script>();
+		flash.type = type;
+		flash.light_spot = Obj("Spot", Vector3.zero, "Untagged", flash.transform).AddComponent<Light>();
+		return flash;
+	}
+
+	public static GameObject Cell(string name, Vector3 position, Vector3 scale)
+	{
+		var cell = Box(name, position, scale, "AIpathCell", 0, true);
+		cell.AddComponent<AIpathCellScript>();
+		return cell;
+	}
+
+	public class Foe
+	{
+		public GameObject root, mover;
+		public char_data_script data;
+		public EnemyMovementScript move;
+		public EnemyBodyPartScript part;
+	}
+
+	public static Foe Enemy(Vector3 position, behaviourType type, float yaw = 0)
+	{
+		var foe = new Foe();
+		var vision = Box("Vision", Vector3.zero, Vector3.one, "Untagged", 0, true);
+		vision.AddComponent<AI_sight_script>();
+		Engine.MakePrefab(vision);
+		foe.root = Obj("Enemy", Vector3.zero);
+		foe.mover = Obj("Mover", position, "AInpc", foe.root.transform);
+		foe.mover.transform.rotation = Quaternion.Euler(0, yaw, 0);
+		foe.mover.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
+		foe.mover.AddComponent<AudioSource>();
+		foe.data = foe.mover.AddComponent<char_data_script>();
+		foe.data.type = 2;
+		foe.move = foe.mover.AddComponent<EnemyMovementScript>();
+		foe.move.myType = type;
+		foe.move.VisionPrefab = vision;
+		foe.move.eyeSpotTransform = Obj("Eye", new Vector3(0, 1.6f, 0), "Untagged", foe.mover.transform).transform;
+		foe.move.anim = foe.mover.AddComponent<Animator>();
+		foe.move.hash = foe.mover.AddComponent<NPC_HashIDs>();
+		foe.move.hitBox = Box("HitBox", new Vector3(0, 1, 0.8f), Vector3.one, "Untagged", 0, true, foe.mover.transform);
+		foe.move.hitBox.AddComponent<hitBox_script>().myData = foe.data;
+		foe.move.myWalkVision = Box("Walk vision", new Vector3(0, 1, 0.8f), new Vector3(0.6f, 0.5f, 0.6f), "Untagged", 0, true, foe.mover.transform).AddComponent<EnemyBlockedPathDetector>();
+		var body = Obj("Body", Vector3.zero, "Untagged", foe.mover.transform);
+		foe.part = Box("Head", new Vector3(0, 1.7f, 0), new Vector3(0.4f, 0.4f, 0.4f), "BodyPart", 8, false, body.transform).AddComponent<EnemyBodyPartScript>();
+		foe.part.ownerBone = body.transform;
+		foe.move.attackSound = new AudioClip("attack", 1);
+		foe.move.deadSound = new AudioClip("dead", 1);
+		return foe;
+	}
 }

@@ -40,6 +40,7 @@ namespace UnityEngine
 			objects.Clear();
 			toDestroy.Clear();
 			fixedTimeOwed = 0;
+			inFrame = false;
 			frameCount = 0;
 			Time.Reset();
 			Input.Reset();

@@ -69,6 +69,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Vector3 center;
 		public virtual Bounds bounds { get { return Bounds.Around(transform, center, new Vector3(0.5f, 0.5f, 0.5f)); } }
+		public Rigidbody attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>(); return null; } }
 		internal bool Live { get { return enabled && !destroyed && !gameObject.isPrefab && gameObject.activeInHierarchy; } }
 	}
 
@@ -137,10 +138,10 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
-			var own = GetComponent<Collider>();
+			var own = Physics.All().FirstOrDefault(c => !c.isTrigger && c.attachedRigidbody == this);
 			for (int axis = 0; axis < 3; axis++)
 			{
-				float wanted = velocity[axis] * dt, moved = own != null && !own.isTrigger ? Physics.Sweep(own, axis, wanted) : wanted;
+				float wanted = velocity[axis] * dt, moved = own != null ? Physics.Sweep(own, axis, wanted) : wanted;
 				Vector3 step = Vector3.zero;
 				step[axis] = moved;
 				transform.position += step;
@@ -222,7 +223,8 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Cast(origin, direction, 0, maxDistance, layerMask).ToArray(); }
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) { return Cast(origin, direction, radius, maxDistance, layerMask).ToArray(); }
 
-		// One physics step: rigidbodies move, then overlapping pairs get their messages.
+		// One physics step: rigidbodies move, then overlapping pairs get their messages, which also
+		// reach the scripts of a child collider's rigidbody.
 		internal static void Step()
 		{
 			foreach (var body in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
@@ -234,7 +236,8 @@ namespace UnityEngine
 				{
 					Collider a = colliders[i], b = colliders[j];
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (a.gameObject == b.gameObject || !trigger && a.rigidbody == null && b.rigidbody == null) continue;
+					Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+					if (a.gameObject == b.gameObject || bodyA != null && bodyA == bodyB || !trigger && bodyA == null && bodyB == null) continue;
 					if (a.bounds.Overlaps(b.bounds)) now[(a, b)] = trigger;
 				}
 			foreach (var pair in now)
@@ -255,8 +258,13 @@ namespace UnityEngine
 		static void Send(Collider a, Collider b, string message, bool trigger)
 		{
 			foreach (var (self, other) in new[] { (a, b), (b, a) })
-				foreach (var script in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+			{
+				var receivers = self.gameObject.components.OfType<MonoBehaviour>().ToList();
+				var body = self.attachedRigidbody;
+				if (body != null && body.gameObject != self.gameObject) receivers.AddRange(body.gameObject.components.OfType<MonoBehaviour>());
+				foreach (var script in receivers)
 					Engine.Call(script, message, trigger ? (object)other : new Collision { collider = other });
+			}
 		}
 
 		internal static void Reset() { touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
