@@ -30,7 +30,7 @@ public class SceneTest
 		return box;
 	}
 
-	public static GameObject Floor() { return Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), "LevelParts", 9); }
+	public static GameObject Floor() { return Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), "LevelParts", 8); }
 
 	public class Rig
 	{
