@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal static List<Object> toDestroy = new List<Object>();
 		internal static bool inFrame;
 		static float fixedTimeOwed;
-		public static int frameCount;
 
 		internal class Invoke { public string method; public float next, rate; }
 
@@ -41,7 +40,6 @@ namespace UnityEngine
 			toDestroy.Clear();
 			fixedTimeOwed = 0;
 			inFrame = false;
-			frameCount = 0;
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
@@ -77,7 +75,6 @@ namespace UnityEngine
 				Physics.Step();
 				Time.deltaTime = frameDelta;
 			}
-			Time.time += Time.deltaTime;
 			foreach (var behaviour in Live())
 				foreach (var invoke in behaviour.invokes.ToList())
 				{
@@ -96,7 +93,6 @@ namespace UnityEngine
 			}
 			foreach (var obj in toDestroy.ToList()) Remove(obj);
 			toDestroy.Clear();
-			frameCount++;
 			inFrame = false;
 		}
 
@@ -249,8 +245,7 @@ namespace UnityEngine
 		public static float deltaTime = Engine.frameTime;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
-		public static float time;
-		internal static void Reset() { deltaTime = Engine.frameTime; fixedDeltaTime = 0.02f; timeScale = 1; time = 0; }
+		internal static void Reset() { deltaTime = Engine.frameTime; fixedDeltaTime = 0.02f; timeScale = 1; }
 	}
 
 	public static class Screen
@@ -282,7 +277,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 	}
 

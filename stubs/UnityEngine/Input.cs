@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, E = 101, F = 102 }
+	public enum KeyCode { None = 0, Escape = 27 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
@@ -36,12 +36,9 @@ namespace UnityEngine
 		public static float GetAxis(string name) { float value; return axes.TryGetValue(name, out value) ? value : 0; }
 		public static bool GetButton(string name) { return held.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
-		public static bool GetButtonUp(string name) { return up.Contains(name); }
 		public static bool GetKey(KeyCode key) { return GetButton("key:" + key); }
-		public static bool GetKeyDown(KeyCode key) { return GetButtonDown("key:" + key); }
-		public static bool GetKeyUp(KeyCode key) { return GetButtonUp("key:" + key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains("key:" + key); }
 		public static Touch[] touches { get { return currentTouches; } }
-		public static int touchCount { get { return currentTouches.Length; } }
 
 		internal static void BeginFrame()
 		{

@@ -13,8 +13,6 @@ namespace UnityEngine
 	{
 		public Vector3 min, max;
 		public Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
-		public Vector3 center { get { return (min + max) / 2; } }
-		public Vector3 extents { get { return (max - min) / 2; } }
 
 		public static Bounds Around(Transform transform, Vector3 center, Vector3 halfSize)
 		{
@@ -125,13 +123,12 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1;
 
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
+		public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime; }
 		public void AddForceAtPosition(Vector3 force, Vector3 position)
 		{
 			AddForce(force);
-			angularVelocity += Vector3.Cross(position - transform.position, force) / mass * Time.fixedDeltaTime;
+			angularVelocity += Vector3.Cross(position - transform.position, force) * Time.fixedDeltaTime;
 		}
 
 		internal void Step(float dt)
