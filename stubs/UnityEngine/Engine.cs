@@ -203,10 +203,10 @@ namespace UnityEngine
 			copy.active = source.activeSelf;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
+			copy.transform.parent = parent;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;
 			copy.transform.localScale = source.transform.localScale;
-			if (parent != null) { copy.transform.parent = parent; copy.transform.localPosition = source.transform.localPosition; copy.transform.localRotation = source.transform.localRotation; copy.transform.localScale = source.transform.localScale; }
 			foreach (var component in source.components)
 			{
 				if (component is Transform) continue;

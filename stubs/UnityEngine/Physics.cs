@@ -67,7 +67,18 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Vector3 center;
 		public virtual Bounds bounds { get { return Bounds.Around(transform, center, new Vector3(0.5f, 0.5f, 0.5f)); } }
-		public Rigidbody attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>(); return null; } }
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (var t = transform; t != null; t = t.parent)
+				{
+					var body = t.GetComponent<Rigidbody>();
+					if (body != null) return body;
+				}
+				return null;
+			}
+		}
 		internal bool Live { get { return enabled && !destroyed && !gameObject.isPrefab && gameObject.activeInHierarchy; } }
 	}
 
