@@ -135,6 +135,10 @@ public class HudTests : SceneTest
 		Assert.True(rig.dialog.guiText.enabled);
 		Engine.Step(15);
 		Assert.False(rig.dialog.guiText.enabled);
+		var bare = new GameObject("Dialog").AddComponent<dialog_system_script>();
+		Engine.Step();
+		Assert.Contains("Dialog needs a GUIText component!", Debug.logged);
+		Assert.False(bare.enabled);
 	}
 
 	[Fact]

@@ -104,6 +104,7 @@ namespace UnityEngine
 			{
 				if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy || behaviour.destroyed) continue;
 				if (!behaviour.started) { behaviour.started = true; Call(behaviour, "Start"); }
+				if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy || behaviour.destroyed) continue;
 				Call(behaviour, message);
 			}
 		}
