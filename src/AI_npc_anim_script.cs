@@ -76,6 +76,7 @@ public class AI_npc_anim_script : MonoBehaviour
     public virtual void die()
     {
         animation.CrossFade(dieAnimation.name, .2f);
+        isAttacking = false;
     }
 
 

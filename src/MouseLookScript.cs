@@ -108,7 +108,7 @@ public class MouseLookScript : MonoBehaviour
 
 		// Seeds both yaw values from the parent's rotation, so the first smoothed frames start
 		// from that value rather than from zero.
-		yRotation = 57.29578f * parentTransform.rotation.y;
+		yRotation = parentTransform.eulerAngles.y;
 		currentYRotation = yRotation;
 	}
 

@@ -34,7 +34,7 @@ public class destroyable_object_script : MonoBehaviour{
 	{
 		hp -= damage;
 		if(hp <= 0){
-			if(this.dellay > 0)
+			if(this.dellay > 0 || this.fadeTime > 0)
 				enabled = true;
 			else 
 				destroy();

@@ -38,7 +38,7 @@ public class elevator_script : MonoBehaviour{
 			}
 		}
 
-		if (playerData.flash_light!=null) PlayerPrefs.SetString("FlashLight", playerData.flash_light.name);
+		PlayerPrefs.SetString("FlashLight", playerData.flash_light!=null ? playerData.flash_light.name : string.Empty);
 		
 		PlayerPrefs.SetString("ItemInv", inv);
 		PlayerPrefs.SetString("WeapInv", weap);

@@ -48,11 +48,20 @@ public class FPSInputController : MonoBehaviour {
 	}
 	
 	public virtual void loadInventory() {
+		var itemList = PlayerPrefs.GetString("ItemInv", string.Empty).Split(';');
+		for(int i = 0; i < itemList.Length; i++) {
+			if(itemList[i] != string.Empty) {
+				var tempItem = (GameObject)Instantiate(Resources.Load("Prefabs/Items/" + itemList[i]));
+				tempItem.name = itemList[i];
+				pickupItem(tempItem);
+			}
+		}
 		var weaponList = PlayerPrefs.GetString("WeapInv", string.Empty).Split(';');
 		for(int i = 0; i < weaponList.Length; i++) {
 			if(weaponList[i] != string.Empty) {
 				var data = weaponList[i].Split(',');
 				var tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/Weapons/" + data[0]));
+				tempObj.name = data[0];
 				if(((weapon_script)tempObj.GetComponent(typeof(weapon_script))).type == 2) {
 					var myTempGunScript = (gun_script)tempObj.GetComponent(typeof(gun_script));
 					myTempGunScript.currentClip = int.Parse(data[1]);
@@ -63,7 +72,9 @@ public class FPSInputController : MonoBehaviour {
 		}
 		var flashName = PlayerPrefs.GetString("FlashLight", string.Empty);
 		if(flashName != string.Empty) {
-			pickupFlash((GameObject)Instantiate(Resources.Load("Prefabs/Flashes/" + flashName)));
+			var tempFlash = (GameObject)Instantiate(Resources.Load("Prefabs/Flashes/" + flashName));
+			tempFlash.name = flashName;
+			pickupFlash(tempFlash);
 		}
 	}
 	public virtual void Stress(float duration, float cameraBlurDuration) {
@@ -189,7 +200,7 @@ public class FPSInputController : MonoBehaviour {
 		else {
 			motor.isCrouched = false;
 		}
-		currentCrouchRacio = Mathf.SmoothDamp(currentCrouchRacio, 1, ref crouchingVelocity, transitionToCrouchSec);
+		currentCrouchRacio = Mathf.SmoothDamp(currentCrouchRacio, motor.isCrouched ? 0 : 1, ref crouchingVelocity, transitionToCrouchSec);
 		if(Input.GetButtonDown("Escape Key")) myHud.UseBag();
 	}
 	public virtual void pickupWeapon(GameObject weapon) {

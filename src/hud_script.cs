@@ -148,6 +148,7 @@ public virtual void  FixedUpdate (){
 public virtual void LateUpdate(){
     //clear touch boolians----忍住不break保证函数用尽，防止点击一次会触发多次
     use_pressed = false;
+    use2_pressed = false;
     reload_pressed  = false;
     flash_pressed = false;
     weap_r_pressed   = false;

@@ -41,7 +41,7 @@ public class menuTabScript : MonoBehaviour {
 	
 	public virtual void SoundsMenu () {
 		GUILayout.Label ("Volume");
-		AudioListener.volume = GUILayout.HorizontalSlider (PlayerPrefs.GetFloat ("MyVolume"), 0, 1);
+		AudioListener.volume = GUILayout.HorizontalSlider (PlayerPrefs.GetFloat ("MyVolume", 1), 0, 1);
 		PlayerPrefs.SetFloat ("MyVolume", AudioListener.volume);
 	}
 	

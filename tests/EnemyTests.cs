@@ -332,8 +332,9 @@ public class EnemyTests : SceneTest
 		}
 		Assert.Equal(new[] { "attack1", "attack2", "run", "walk" }, seen.OrderBy(name => name));
 		Assert.True(move.hitBox.activeSelf == npc.isAttacking);
+		npc.attack(1);
 		move.myData.hp = 0;
-		Engine.Step();
+		Engine.Step(5);
 		Assert.True(npc.animation.IsPlaying("die"));
 	}
 

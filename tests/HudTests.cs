@@ -33,7 +33,19 @@ public class HudTests : SceneTest
 	[Fact]
 	public void TouchingButtonsPressesThemAndALeftHalfDragMovesAndSprints()
 	{
+		Floor();
+		rig.hud.isNearUse = true;
+		var note = Pickup("Note", 0, new Vector3(0, 1.6f, 2));
 		Engine.Step();
+		var use2 = rig.hud.Use2.screenRect;
+		Input.SetTouches(new Touch { position = new Vector2(use2.x + 1, use2.y + 1), phase = TouchPhase.Began });
+		Engine.Step();
+		Input.SetTouches();
+		Engine.Step();
+		Assert.Same(note.gameObject, rig.data.inventory[0]);
+		Pickup("Map", 0, new Vector3(0, 1.6f, 2));
+		Engine.Step(3);
+		Assert.Null(rig.data.inventory[1]);
 		var fire = rig.hud.Fire_1.screenRect;
 		Input.SetTouches(new Touch { position = new Vector2(fire.x + 1, fire.y + 1), phase = TouchPhase.Began });
 		Engine.Step();

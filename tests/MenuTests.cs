@@ -84,6 +84,8 @@ public class MenuTests : SceneTest
 	public void TheSoundSliderSetsAndSavesTheVolume()
 	{
 		Show(1);
+		Engine.Step();
+		Assert.Equal(1, AudioListener.volume);
 		GUI.slider = 0.3f;
 		Engine.Step();
 		Assert.Equal(0.3f, AudioListener.volume);

@@ -31,33 +31,43 @@ public class PlayerTests : SceneTest
 	[Fact]
 	public void CrouchButtonOrSomethingOverTheHeadKeepsThePlayerCrouched()
 	{
-		Input.SetAxis("Vertical", 1);
 		Press("Crouch", 50);
-		Assert.True(rig.motor.isCrouched);
-		Assert.InRange(rig.player.transform.position.z, 2, 3.5f);
-		Box("Pipe", new Vector3(0, 2.4f, 25), new Vector3(2, 0.4f, 40), "LevelParts", 9);
-		Engine.Step(100);
+		Assert.Equal(0.3f, rig.player.transform.localScale.y, 2);
+		Assert.Equal(0.3f, rig.player.transform.position.y, 2);
+		Engine.Step(50);
+		Assert.False(rig.motor.isCrouched);
+		Assert.Equal(1, rig.player.transform.localScale.y, 2);
+		Assert.Equal(1, rig.player.transform.position.y, 2);
+		Box("Pipe", new Vector3(0, 1.8f, 25), new Vector3(2, 0.4f, 40), "LevelParts", 9);
+		Input.SetAxis("Vertical", 1);
+		Press("Crouch", 150);
+		Assert.InRange(rig.player.transform.position.z, 8, 9.5f);
+		Engine.Step(50);
 		Assert.True(rig.sphere.collisionDetected);
 		Assert.True(rig.motor.isCrouched);
+		Assert.Equal(0.3f, rig.player.transform.localScale.y, 1);
 	}
 
 	[Fact]
 	public void MouseAndRightHalfDragsTurnTheViewWithPitchClampedAndAimNarrowsTheView()
 	{
+		rig.player.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Engine.Step();
+		Assert.Equal(90, rig.player.transform.eulerAngles.y, 1);
 		Input.SetAxis("Mouse X", 2);
 		Input.SetAxis("Mouse Y", 10);
 		Engine.Step(10);
-		Assert.Equal(100, rig.look.yRotation, 3);
+		Assert.Equal(190, rig.look.yRotation, 3);
 		Assert.Equal(-90, rig.look.xRotation);
 		Input.SetAxis("Mouse X", 0);
 		rig.look.currentAimRacio = 0.4f;
 		rig.look.currentTargetCameraAngle = 30;
 		Engine.Step(100);
-		Assert.Equal(100, rig.player.transform.eulerAngles.y, 1);
+		Assert.Equal(190, rig.player.transform.eulerAngles.y, 1);
 		Assert.Equal(30, rig.look.camera.fieldOfView, 1);
 		Input.SetTouches(new Touch { position = new Vector2(900, 300), deltaPosition = new Vector2(4, 0), phase = TouchPhase.Moved });
 		Engine.Step();
-		Assert.Equal(108, rig.look.yRotation, 3);
+		Assert.Equal(198, rig.look.yRotation, 3);
 		Input.SetTouches();
 		rig.look.currentAimRacio = 1;
 		Input.SetAxis("Vertical", 1);
@@ -366,7 +376,7 @@ public class PlayerTests : SceneTest
 		{
 			Input.SetAxis(step.axis, step.value);
 			if (step.button != null) Input.SetButton(step.button, true);
-			Engine.Step(3);
+			Engine.Step(step.button == "Crouch" ? 50 : 3);
 			if (step.button != null) Input.SetButton(step.button, false);
 			foreach (var body in bodies)
 			{
@@ -401,34 +411,56 @@ public class PlayerTests : SceneTest
 		Assert.Equal(0, Application.requestedLevel);
 	}
 
+	static readonly string[] inventoryKeys = { "WeapInv", "ItemInv", "FlashLight" };
+
+	// Leaves the level with what the elevator saved and builds the next one, with the prefabs that
+	// loadInventory asks Resources for.
+	string[] NextLevel()
+	{
+		var saved = inventoryKeys.Select(key => PlayerPrefs.GetString(key)).ToArray();
+		Engine.Reset();
+		PlayerPrefs.SetInt("currentLoadType", 1);
+		for (int i = 0; i < saved.Length; i++) PlayerPrefs.SetString(inventoryKeys[i], saved[i]);
+		foreach (var name in new[] { "Pistol", "Knife" }) Resources.Register("Prefabs/Weapons/" + name, Engine.MakePrefab(Weapon(name, name == "Knife" ? 0 : 2, Vector3.zero)));
+		foreach (var name in new[] { "Key", "Note", "Map" }) Resources.Register("Prefabs/Items/" + name, Engine.MakePrefab(Pickup(name, name == "Key" ? 3 : 0, Vector3.zero).gameObject));
+		Resources.Register("Prefabs/Flashes/Torch", Engine.MakePrefab(Flashlight("Torch", 0, Vector3.zero).gameObject));
+		Floor();
+		rig = Player(new Vector3(0, 1, 0));
+		Engine.Step();
+		return saved;
+	}
+
 	[Fact]
 	public void AnElevatorSavesTheKitAndTheNextLevelGivesItBack()
 	{
-		var kit = new[] { Weapon("Knife", 0, Vector3.zero), Pickup("Key", 3, Vector3.zero).gameObject, Pickup("Note", 0, Vector3.zero).gameObject, Flashlight("Torch", 0, Vector3.zero).gameObject };
+		var kit = new[] { Weapon("Knife", 0, Vector3.zero), Pickup("Key", 3, Vector3.zero).gameObject, Pickup("Note", 0, Vector3.zero).gameObject, Pickup("Map", 0, Vector3.zero).gameObject };
+		var torch = Flashlight("Torch", 0, Vector3.zero).gameObject;
 		var gun = Held("Pistol", 2).GetComponent<gun_script>();
 		rig.input.pickupWeapon(kit[0]);
-		rig.input.pickupItem(kit[1]);
-		rig.input.pickupItem(kit[2]);
-		rig.input.pickupFlash(kit[3]);
-		gun.currentClip = 7;
-		gun.currentExtraAmmo = 30;
-		Box("Elevator", new Vector3(0, 1, 0), Vector3.one, "Untagged", 0, true).AddComponent<elevator_script>().destination_map = 2;
-		Engine.Step();
-		var saved = new[] { "WeapInv", "ItemInv", "FlashLight" }.Select(key => PlayerPrefs.GetString(key)).ToArray();
-		Assert.Equal(new[] { "Pistol,7,30;Knife", "Key;Note", "Torch" }, saved);
-		Assert.Equal(2, Application.requestedLevel);
+		foreach (var item in kit.Skip(1)) rig.input.pickupItem(item);
+		rig.input.pickupFlash(torch);
+		gun.currentClip = 5;
+		gun.currentExtraAmmo = 20;
+		for (int level = 2; level <= 3; level++)
+		{
+			Box("Elevator", new Vector3(0, 1, 0), Vector3.one, "Untagged", 0, true).AddComponent<elevator_script>().destination_map = level;
+			Engine.Step();
+			Assert.Equal(level, Application.requestedLevel);
+			Assert.Equal(new[] { "Pistol,5,20;Knife", "Key;Note;Map", "Torch" }, NextLevel());
+			Assert.Equal(new[] { "Pistol", "Knife" }, rig.data.weapons.Where(w => w != null).Select(w => w.name));
+			Assert.Equal(new[] { "Key", "Note", "Map" }, rig.data.inventory.Where(i => i != null).Select(i => i.name));
+			Assert.Equal("Torch", rig.data.flash_light.name);
+			var pistol = rig.data.weapons[0].GetComponent<gun_script>();
+			Assert.Equal(new[] { 5, 20 }, new[] { pistol.currentClip, pistol.currentExtraAmmo });
+		}
 
 		Engine.Reset();
-		PlayerPrefs.SetInt("currentLoadType", 1);
-		PlayerPrefs.SetString("WeapInv", saved[0]);
-		PlayerPrefs.SetString("FlashLight", saved[2]);
+		PlayerPrefs.SetString("FlashLight", "Torch");
+		Floor();
 		rig = Player(new Vector3(0, 1, 0));
-		foreach (var name in new[] { "Pistol", "Knife" }) Resources.Register("Prefabs/Weapons/" + name, Engine.MakePrefab(Weapon(name, name == "Knife" ? 0 : 2, Vector3.zero)));
-		Resources.Register("Prefabs/Flashes/Torch", Engine.MakePrefab(Flashlight("Torch", 0, Vector3.zero).gameObject));
+		Box("Elevator", new Vector3(0, 1, 0), Vector3.one, "Untagged", 0, true).AddComponent<elevator_script>();
 		Engine.Step();
-		var pistol = rig.data.weapons[0].GetComponent<gun_script>();
-		Assert.Equal(new[] { 7, 30 }, new[] { pistol.currentClip, pistol.currentExtraAmmo });
-		Assert.NotNull(rig.data.weapons[1].GetComponent<melee_script>());
-		Assert.Equal("Torch(Clone)", rig.data.flash_light.name);
+		Assert.Equal(new[] { "", "", "" }, NextLevel());
+		Assert.Null(rig.data.flash_light);
 	}
 }

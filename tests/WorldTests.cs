@@ -146,13 +146,18 @@ public class WorldTests : SceneTest
 	}
 
 	[Fact]
-	public void ADestroyableWithoutADelayGoesAtOnce()
+	public void ADestroyableWithoutADelayGoesAtOnceOrOnceItHasFaded()
 	{
 		var target = Obj("Crate", Vector3.zero).AddComponent<destroyable_object_script>();
+		var fading = Obj("Vase", Vector3.zero).AddComponent<destroyable_object_script>();
+		fading.fadeTime = 0.5f;
 		Engine.Step();
 		target.getHit(1);
+		fading.getHit(1);
 		Engine.Step();
 		Assert.False(target);
+		Engine.Step(25);
+		Assert.False(fading);
 	}
 
 	[Fact]

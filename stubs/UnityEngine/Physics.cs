@@ -115,6 +115,13 @@ namespace UnityEngine
 		public CollisionFlags Move(Vector3 motion)
 		{
 			var flags = CollisionFlags.None;
+			// A controller that grew into the floor under it is lifted out first, as Unity's is.
+			foreach (var other in Physics.All())
+			{
+				Bounds a = bounds, b = other.bounds;
+				if (!other.isTrigger && !Physics.InHierarchy(other.transform, transform) && a.Overlaps(b) && b.max.y - a.min.y < a.max.y - b.min.y)
+					transform.position += new Vector3(0, b.max.y - a.min.y, 0);
+			}
 			foreach (int axis in new[] { 0, 2, 1 })
 			{
 				float moved = Physics.Sweep(this, axis, motion[axis]);
@@ -185,7 +192,7 @@ namespace UnityEngine
 
 		internal static IEnumerable<Collider> All() { return Engine.SceneObjects().SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList(); }
 
-		static bool InHierarchy(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
+		internal static bool InHierarchy(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
 
 		// How far a collider can go along one axis before a solid collider outside its own hierarchy stops it.
 		internal static float Sweep(Collider mover, int axis, float amount)
