@@ -102,12 +102,13 @@ namespace UnityEngine
 		{
 			foreach (var behaviour in Live())
 			{
-				if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy || behaviour.destroyed) continue;
-				if (!behaviour.started) { behaviour.started = true; Call(behaviour, "Start"); }
-				if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy || behaviour.destroyed) continue;
-				Call(behaviour, message);
+				if (!behaviour.started && Runs(behaviour)) { behaviour.started = true; Call(behaviour, "Start"); }
+				if (Runs(behaviour)) Call(behaviour, message);
 			}
 		}
+
+		// A script gets messages while it is enabled on an active object; Start may turn it off.
+		static bool Runs(MonoBehaviour behaviour) { return behaviour.enabled && behaviour.gameObject.activeInHierarchy && !behaviour.destroyed; }
 
 		// Awake for every component of the objects not yet awoken, then Main for them all.
 		internal static void Awaken(List<GameObject> batch)

@@ -116,10 +116,10 @@ namespace UnityEngine
 		{
 			var flags = CollisionFlags.None;
 			// A controller that grew into the floor under it is lifted out first, as Unity's is.
-			foreach (var other in Physics.All())
+			foreach (var other in Physics.Solids(this))
 			{
 				Bounds a = bounds, b = other.bounds;
-				if (!other.isTrigger && !Physics.InHierarchy(other.transform, transform) && a.Overlaps(b) && b.max.y - a.min.y < a.max.y - b.min.y)
+				if (a.Overlaps(b) && b.max.y - a.min.y < a.max.y - b.min.y)
 					transform.position += new Vector3(0, b.max.y - a.min.y, 0);
 			}
 			foreach (int axis in new[] { 0, 2, 1 })
@@ -192,16 +192,18 @@ namespace UnityEngine
 
 		internal static IEnumerable<Collider> All() { return Engine.SceneObjects().SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList(); }
 
-		internal static bool InHierarchy(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
+		static bool InHierarchy(Transform t, Transform root) { for (; t != null; t = t.parent) if (t == root) return true; return false; }
+
+		// The solid colliders outside a collider's own hierarchy: those that stop it.
+		internal static IEnumerable<Collider> Solids(Collider mover) { return All().Where(c => !c.isTrigger && !InHierarchy(c.transform, mover.transform)); }
 
 		// How far a collider can go along one axis before a solid collider outside its own hierarchy stops it.
 		internal static float Sweep(Collider mover, int axis, float amount)
 		{
 			if (amount == 0) return 0;
 			Bounds start = mover.bounds;
-			foreach (var other in All())
+			foreach (var other in Solids(mover))
 			{
-				if (other.isTrigger || InHierarchy(other.transform, mover.transform)) continue;
 				Bounds b = other.bounds, moved = start;
 				moved.min[axis] += amount;
 				moved.max[axis] += amount;
