@@ -56,10 +56,11 @@ public class EnemyBodyScript : MonoBehaviour
 		Vector3 parentPosition = parentToFollow.position;
 		Vector3 lastPosition = parentLastPos;
 		// Zeroing Y on both keeps the facing level; direction is the mover's movement since last
-		// frame.
+		// frame, and a mover that stands still keeps the last one.
 		parentPosition.y = 0f;
 		lastPosition.y = 0f;
-		targetRotation = Quaternion.LookRotation(parentPosition - lastPosition);
+		if (parentPosition != lastPosition)
+			targetRotation = Quaternion.LookRotation(parentPosition - lastPosition);
 		parentLastPos = parentToFollow.position;
 		// With turnSpeed 10 and a 0.02 s frame, the body closes 20% of the remaining turn.
 		transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, turnSpeed * Time.deltaTime);

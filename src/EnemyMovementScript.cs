@@ -93,7 +93,6 @@ public class EnemyMovementScript: MonoBehaviour
                 }
                 else
                 {
-                    specialAttackTimer += Time.fixedDeltaTime;
                     switch(myType)
                     {
                         case behaviourType.searcherBehaviour:
@@ -429,6 +428,9 @@ public class EnemyMovementScript: MonoBehaviour
                                     randomizeCourseVector = target_data.transform.position;
                                     randomizeCourseVector.y = myData.currentCell.transform.position.y;
                                     arrivedLastDestination = false;
+                                    anim.SetBool(hash.chargingBool,true);
+                                    anim.SetTrigger(hash.specialAttackTrigger);
+                                    hitBox.SetActive(true);
                                 }
 
                             }

@@ -36,6 +36,7 @@ public class FPS_TEST : MonoBehaviour
     {
         if ((PlayerPrefs.GetInt("ShowFPS") == 1))
         {
+            GetComponent<GUIText>().enabled = true;
             timeleft = timeleft - Time.deltaTime;
             // Dividing timeScale by deltaTime gives this frame's rate, so at timeScale 1 and a
             // deltaTime of 0.02 this adds 50.

@@ -170,6 +170,7 @@ public class MouseLookScript : MonoBehaviour
 			// starts from white.
 			if (blurDuration <= 0) {
 				if (usingLookEffects == true) {
+					usingLookEffects = false;
 					lookSensitivity = originalLookSensitivity;
 					lookSmoothDamp = originalLookSmoothDamp;
 					Time.timeScale = 1;

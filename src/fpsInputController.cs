@@ -309,7 +309,7 @@ public class FPSInputController : MonoBehaviour {
 					cameraScript.currentAimRacio = gunScript.aimRacio;
 					anim.SetBool(hash.aimingBool, true);
 				}
-				if(!Input.GetButton("Fire2") && Input.touches.Length <= 0 && !myHud.fire_2_pressed) {
+				if((!Input.GetButton("Fire2") || Input.touches.Length > 0) && !myHud.fire_2_pressed) {
 					cameraScript.currentAimRacio = 1F;
 					anim.SetBool(hash.aimingBool, false);
 				}

@@ -12,6 +12,7 @@ public virtual void Awake (){
     allAudioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 }
 public virtual void PauseAllAudio (){
+    allAudioSources = Array.FindAll(FindObjectsOfType(typeof(AudioSource)) as AudioSource[], aS => aS.isPlaying);
     foreach(AudioSource aS in allAudioSources)
         {
             aS.Pause();

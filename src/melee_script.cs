@@ -45,7 +45,8 @@ public class melee_script : MonoBehaviour {
 			enabled = true;
 			
 			//Play audio
-			audio.clip = null;
+			if ( audio )
+				audio.clip = null;
 			GameObject myAtkEffects = null;
 			
 			if ( atkSound && audio)
@@ -140,7 +141,7 @@ public class melee_script : MonoBehaviour {
 			}
 			
 			//Acertar em npc diferente do que lancou, ou no player
-			else if ( other.collider.tag == "BodyPart" ) {		
+			else if ( other.collider.tag == "BodyPart" && ( other.GetComponent( typeof( EnemyBodyPartScript ) ) as EnemyBodyPartScript ).ownerData != pickupScript.owner ) {		
 				
 				//Play body impact sound
 				if ( hitSound && audio && !audio.isPlaying ) {

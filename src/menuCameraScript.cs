@@ -51,7 +51,7 @@ public class menuCameraScript : MonoBehaviour {
 		if ( Input.GetButton( "Fire1" ) )
 			timer = movDur;
 		
-		if ( desiredI >= 0 && desiredI < myMenus.Length && myMenus[desiredI] != null && myTransform.position != myMenus[desiredI].position ) {
+		if ( desiredI >= 0 && desiredI < myMenus.Length && myMenus[desiredI] != null && ( myTransform.position != myMenus[desiredI].position || myTransform.rotation != myMenus[desiredI].rotation ) ) {
 			timer += Time.deltaTime;
 			float lerp = timer / movDur;
 			myTransform.position = Vector3.Slerp( myTransform.position, myMenus[desiredI].position, lerp );

@@ -198,13 +198,14 @@ public class EnemyTests : SceneTest
 		Assert.Equal(100, rig.data.hp);
 	}
 
-	[Fact]
-	public void AChargingEnemyRushesAtItsTargetAfterItsCooldown()
+	[Theory, InlineData(false), InlineData(true)]
+	public void AChargingEnemyRushesAtItsTargetAfterItsCooldown(bool crateInTheWay)
 	{
 		Player(new Vector3(0, 1, 12));
 		var foe = Enemy(new Vector3(0, 0, 19), behaviourType.autoFollowBehaviour, 180);
+		if (crateInTheWay) Box("Crate", new Vector3(0, 1, 13.5f), new Vector3(1, 2, 0.4f), "Destroyable", 9).AddComponent<Rigidbody>().useGravity = false;
 		foe.move.specialAttack = specialAttackList.charge;
-		foe.move.specialAttackColdown = 1;
+		foe.move.specialAttackColdown = 0.5f;
 		Engine.Step(25);
 		Assert.False(foe.move.specialAttackInUse);
 		Engine.Step(10);
@@ -288,6 +289,8 @@ public class EnemyTests : SceneTest
 		Assert.Equal(90, body.transform.eulerAngles.y, 0);
 		Assert.InRange(body.transform.position.x, 1.5f, 1.99f);
 		Assert.Equal(0.1f, body.transform.position.y, 3);
+		Engine.Step(10);
+		Assert.Equal(90, body.transform.eulerAngles.y, 0);
 		foe.move.aware = true;
 		Engine.Step();
 		Assert.True(body.animation.IsPlaying("run"));

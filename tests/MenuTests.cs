@@ -46,6 +46,13 @@ public class MenuTests : SceneTest
 		Assert.Equal(menus[3].position, menuCamera.transform.position);
 		Assert.False(menus[1].gameObject.activeSelf);
 		Assert.True(menus[3].gameObject.activeSelf);
+		Input.SetButton("Fire1", false);
+		menus[4].position = menus[3].position;
+		menus[4].rotation = Quaternion.Euler(0, 90, 0);
+		menuCamera.MoveTo(4);
+		Engine.Step(60);
+		Assert.Equal(90, menuCamera.transform.eulerAngles.y, 0);
+		Assert.True(menus[4].GetComponent<menuTabScript>().isVisible);
 	}
 
 	[Fact]

@@ -188,6 +188,17 @@ public class PlayerTests : SceneTest
 		Engine.Step();
 		Assert.Equal(gun.aimRacio, rig.look.currentAimRacio);
 		Assert.True(rig.arms.GetBool(rig.hash.aimingBool));
+		Input.SetButton("Fire2", false);
+		var pad = new Touch { position = new Vector2(100, 300), phase = TouchPhase.Stationary };
+		var aim = new Touch { position = new Vector2(rig.hud.Fire_2.screenRect.x + 1, rig.hud.Fire_2.screenRect.y + 1), phase = TouchPhase.Began };
+		for (int tap = 0; tap < 2; tap++)
+		{
+			Input.SetTouches(pad, aim);
+			Engine.Step();
+			Input.SetTouches(pad);
+			Engine.Step();
+			Assert.Equal(tap == 0 ? gun.aimRacio : 1, rig.look.currentAimRacio);
+		}
 	}
 
 	[Fact]
@@ -211,6 +222,7 @@ public class PlayerTests : SceneTest
 		var bat = Weapon("Bat", 0, new Vector3(2, 1, 0));
 		Engine.Step();
 		rig.input.pickupWeapon(bat);
+		Object.Destroy(knife.audio);
 		Engine.Step(60);
 		Press("Fire1");
 		Engine.Step(2);
@@ -224,6 +236,14 @@ public class PlayerTests : SceneTest
 		Assert.Null(rig.data.weapons[0]);
 		Assert.Null(knife.transform.parent);
 		Assert.True(knife.rigidbody.velocity.z > 0);
+		PlayerPrefs.SetInt("BloodEffects", 1);
+		var (wielder, other) = (Enemy(new Vector3(5, 0, 0), behaviourType.checkPointsBehaviour), Enemy(new Vector3(5, 0, 0.8f), behaviourType.checkPointsBehaviour));
+		var axe = Weapon("Axe", 0, new Vector3(5, 1.7f, -0.3f));
+		Engine.Step();
+		axe.GetComponent<pickup_script>().PickUp(wielder.data);
+		axe.GetComponent<melee_script>().Fire();
+		Engine.Step(2);
+		Assert.Equal(new[] { 100f, 99f }, new[] { wielder.data.hp, other.data.hp });
 	}
 
 	[Fact]
