@@ -35,90 +35,87 @@ public class my_occlusion_culling_script : MonoBehaviour
 
     public virtual void myNewOcclusion()
     {
-        var num = 0;
-        var doorArray = this.doors;
-        var num2 = doorArray.Length;
-        while (num < num2)
+        var i = 0;
+        var doorCount = this.doors.Length;
+        while (i < doorCount)
         {
-            var aIpathDoorScript = (AIpathDoorScript) doorArray[num].GetComponent(typeof(AIpathDoorScript));
-            aIpathDoorScript.CleanVis();
-            num++;
+            var doorScript = (AIpathDoorScript) this.doors[i].GetComponent(typeof(AIpathDoorScript));
+            doorScript.CleanVis();
+            i++;
         }
         if (this.myData.currentCell != null)
         {
-            var num3 = 0;
-            var doors2 = ((AIpathCellScript) this.myData.currentCell.GetComponent(typeof(AIpathCellScript))).doors;
-            var num4 = doors2.Length;
-            while (num3 < num4)
+            var cellDoorIndex = 0;
+            var cellDoors = ((AIpathCellScript) this.myData.currentCell.GetComponent(typeof(AIpathCellScript))).doors;
+            var cellDoorCount = cellDoors.Length;
+            while (cellDoorIndex < cellDoorCount)
             {
-                this.NewVerifyPathVis(doors2[num3]);
-                num3++;
+                this.NewVerifyPathVis(cellDoors[cellDoorIndex]);
+                cellDoorIndex++;
             }
         }
     }
 
     public virtual void NewVerifyPathVis(GameObject door)
     {
-        var aIpathDoorScript = (AIpathDoorScript) door.GetComponent(typeof(AIpathDoorScript));
-        if (!aIpathDoorScript.visTested)
+        var doorScript = (AIpathDoorScript) door.GetComponent(typeof(AIpathDoorScript));
+        if (!doorScript.visTested)
         {
-            aIpathDoorScript.visTested = true;
-            var transform = door.transform;
-            var num = 1;
-            RaycastHit[] array = null;
-            var direction = transform.position - this.myTransform.position;
-            var num2 = Vector3.Distance(this.myTransform.position, transform.position);
-            if (num2 <= this.maxDistance || this.maxDistance == -1)
+            doorScript.visTested = true;
+            var doorTransform = door.transform;
+            var isVisible = true;
+            var direction = doorTransform.position - this.myTransform.position;
+            var distance = Vector3.Distance(this.myTransform.position, doorTransform.position);
+            if (distance <= this.maxDistance || this.maxDistance == -1)
             {
-                array = Physics.RaycastAll(this.myTransform.position, direction, num2, 1536);
-                var num3 = 0;
-                var array2 = array;
-                var num4 = array2.Length;
-                while (num3 < num4)
+                var hits = Physics.RaycastAll(this.myTransform.position, direction, distance, 1536);
+                var hitIndex = 0;
+                var hitCount = hits.Length;
+                while (hitIndex < hitCount)
                 {
-                    if (array2[num3].transform.tag == "LevelParts" || array2[num3].transform.tag == "Door")
+                    if (hits[hitIndex].transform.tag == "LevelParts" || hits[hitIndex].transform.tag == "Door")
                     {
-                        num = 0;
+                        isVisible = false;
                         break;
                     }
-                    num3++;
+                    hitIndex++;
                 }
             }
             else
             {
-                num = 0;
+                isVisible = false;
             }
-            if (num == 1)
+            if (isVisible)
             {
-                aIpathDoorScript.SetVisible();
-                if (aIpathDoorScript.physicalDoorToCheck)
+                doorScript.SetVisible();
+                if (doorScript.physicalDoorToCheck)
                 {
-                    if (aIpathDoorScript.physicalDoorToCheck.isOpen)
+                    if (doorScript.physicalDoorToCheck.isOpen)
                     {
-                        if ((bool) aIpathDoorScript.otherObj)
+                        if (doorScript.otherObj)
                         {
-                            aIpathDoorScript.otherObj.SetVisible();
+                            doorScript.otherObj.SetVisible();
                         }
                     }
                 }
-                else if ((bool) aIpathDoorScript.otherObj)
+                else if (doorScript.otherObj)
                 {
-                    aIpathDoorScript.otherObj.SetVisible();
+                    doorScript.otherObj.SetVisible();
                 }
-                var num5 = 0;
-                var imediateCells = aIpathDoorScript.imediateCells;
-                var num6 = imediateCells.Length;
-                while (num5 < num6)
+                var cellIndex = 0;
+                var imediateCells = doorScript.imediateCells;
+                var cellCount = imediateCells.Length;
+                while (cellIndex < cellCount)
                 {
-                    var num7 = 0;
-                    var doors = ((AIpathCellScript) imediateCells[num5].GetComponent(typeof(AIpathCellScript))).doors;
-                    var num8 = doors.Length;
-                    while (num7 < num8)
+                    var doorIndex = 0;
+                    var doors = ((AIpathCellScript) imediateCells[cellIndex].GetComponent(typeof(AIpathCellScript))).doors;
+                    var doorCount = doors.Length;
+                    while (doorIndex < doorCount)
                     {
-                        this.NewVerifyPathVis(doors[num7]);
-                        num7++;
+                        this.NewVerifyPathVis(doors[doorIndex]);
+                        doorIndex++;
                     }
-                    num5++;
+                    cellIndex++;
                 }
             }
         }

@@ -76,21 +76,20 @@ public class pickup_script : MonoBehaviour
             while (enumerator.MoveNext())
             {
                 object current = enumerator.Current;
-                Transform transform;
+                Transform child;
                 if (!(current is Transform))
                 {
-                    object obj = RuntimeServices.Coerce(current, typeof(Transform));
-                    transform = ((Transform) obj);
+                    child = ((Transform) RuntimeServices.Coerce(current, typeof(Transform)));
                 }
                 else
                 {
-                    transform = ((Transform) current);
+                    child = ((Transform) current);
                 }
 
-                if (transform != null)
+                if (child != null)
                 {
-                    this.swapLayerRecursive(transform.gameObject, layer);
-                    UnityRuntimeServices.Update(enumerator, transform);
+                    this.swapLayerRecursive(child.gameObject, layer);
+                    UnityRuntimeServices.Update(enumerator, child);
                 }
             }
         }
@@ -143,8 +142,8 @@ public class pickup_script : MonoBehaviour
     {
         if (!this.beingHeld)
         {
-            var num = Vector3.Angle(this.outsideBoxTransform.position - this.cameraTransform.position, this.outsideBoxTransform.position + this.cameraTransform.right * this.outsideBoxTransform.localScale.magnitude - this.cameraTransform.position);
-            if (Vector3.Angle(this.outsideBoxTransform.position - this.cameraTransform.position, this.cameraTransform.forward) <= num)
+            var boxAngle = Vector3.Angle(this.outsideBoxTransform.position - this.cameraTransform.position, this.outsideBoxTransform.position + this.cameraTransform.right * this.outsideBoxTransform.localScale.magnitude - this.cameraTransform.position);
+            if (Vector3.Angle(this.outsideBoxTransform.position - this.cameraTransform.position, this.cameraTransform.forward) <= boxAngle)
             {
                 if (Vector3.Distance(this.myTransform.position, this.playerTransform.position) < this.playerMovementScript.distToPickUpGun)
                 {
