@@ -71,7 +71,7 @@ public class AI_sight_script : MonoBehaviour
         // A myType of 0 leaves the volume sensing nothing.
         if (((myType > 0) && ((other.gameObject.tag == "Player") || (other.gameObject.tag == "AInpc"))))
         {
-            char_data_script senseTarget = (char_data_script)other.gameObject.GetComponent<char_data_script>();
+            char_data_script senseTarget = other.gameObject.GetComponent<char_data_script>();
             if (((senseTarget.type > 0) && (senseTarget.type != myType)))
             {
                 Vector3 targetPosition = senseTarget.transform.position;

@@ -46,10 +46,10 @@ public class BulletScript : MonoBehaviour
             // transform.
             if ((tempHitTransform.tag == "Destroyable"))
                 tempHitTransform.rigidbody.AddForceAtPosition(this.transform.forward * force, hit.point);
-            else if ((((Component)hit.collider.transform).tag == "BodyPart"))
+            else if ((hit.collider.transform.tag == "BodyPart"))
             {
                 Transform targetTransform = hit.collider.transform;
-                ((EnemyBodyPartScript)targetTransform.GetComponent<EnemyBodyPartScript>()).Hit(damage, myTransform.position);
+                targetTransform.GetComponent<EnemyBodyPartScript>().Hit(damage, myTransform.position);
                 // Blood spawns only when the BloodEffects preference is 0, which is its default.
                 // It is parented so that it follows the body part.
                 if ((PlayerPrefs.GetInt("BloodEffects", 0) == 0))
@@ -58,7 +58,7 @@ public class BulletScript : MonoBehaviour
                     tempBlood.transform.parent = targetTransform;
                 }
             }
-            else if ((bool)decalHitWall && ((tempHitTransform.tag == "LevelParts")))
+            else if (decalHitWall && ((tempHitTransform.tag == "LevelParts")))
                 Instantiate(decalHitWall, hit.point + (hit.normal * floatInFrontOfWall), Quaternion.LookRotation(hit.normal));
         }
         Destroy(this.gameObject);

@@ -74,7 +74,7 @@ public class EnemyBodyScript : MonoBehaviour
 			RaycastHit hit = hits[hitIndex];
 			// Only hits on the mover's currentCell count, so other colliders in the column are
 			// skipped; the last matching hit sets Y.
-			if (hit.transform.gameObject == (UnityEngine.Object)((char_data_script)parentToFollow.gameObject.GetComponent(typeof(char_data_script))).currentCell)
+			if (hit.transform.gameObject == ((char_data_script)parentToFollow.gameObject.GetComponent(typeof(char_data_script))).currentCell)
 			{
 				float groundY = hit.point.y;
 				Vector3 groundedPosition = transform.position;

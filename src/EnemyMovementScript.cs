@@ -247,7 +247,7 @@ public class EnemyMovementScript: MonoBehaviour
             {
                 if(focusedTarget.hp <= 0)
                 {
-                    anim.SetFloat(hash.speedFloat,((float)(0)),0.1f,Time.fixedDeltaTime);
+                    anim.SetFloat(hash.speedFloat,0f,0.1f,Time.fixedDeltaTime);
                     focusedTarget = null;
                     aware = false;
                 }
@@ -318,7 +318,7 @@ public class EnemyMovementScript: MonoBehaviour
                     aware = false;
                     focusedTarget = null;
                     myVision.resetView();
-                    anim.SetFloat(hash.speedFloat,((float)(0)),0.1f,Time.fixedDeltaTime);
+                    anim.SetFloat(hash.speedFloat,0f,0.1f,Time.fixedDeltaTime);
                 }
 
             }
@@ -342,7 +342,7 @@ public class EnemyMovementScript: MonoBehaviour
             }
             else
             {
-                anim.SetFloat(hash.speedFloat,((float)(0)),0.1f,Time.fixedDeltaTime);
+                anim.SetFloat(hash.speedFloat,0f,0.1f,Time.fixedDeltaTime);
             }
 
         }
@@ -660,7 +660,7 @@ public class EnemyMovementScript: MonoBehaviour
         }
         else
         {
-            anim.SetFloat(hash.speedFloat,((float)(0)),0.1f,Time.fixedDeltaTime);
+            anim.SetFloat(hash.speedFloat,0f,0.1f,Time.fixedDeltaTime);
         }
 
         lastPos = myTransform.position;

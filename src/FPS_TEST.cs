@@ -3,7 +3,6 @@
  * hides the text otherwise. Start checks that the GUIText exists and seeds the countdown; Update
  * adds up per-frame rates and writes their mean once per interval.
  */
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System;
 using Object = UnityEngine.Object;
@@ -20,7 +19,7 @@ public class FPS_TEST : MonoBehaviour
 
     public virtual void Start()
     {
-        if (!(bool)GetComponent<GUIText>())
+        if (!GetComponent<GUIText>())
         {
             print("FramesPerSecond needs a GUIText component!");
             enabled = false;
@@ -44,7 +43,7 @@ public class FPS_TEST : MonoBehaviour
             ++frames;
             if ((timeleft <= 0.0))
             {
-                GetComponent<GUIText>().text = RuntimeServices.op_Addition(string.Empty, ((accum / frames).ToString("f2")));
+                GetComponent<GUIText>().text = (accum / frames).ToString("f2");
                 timeleft = updateInterval;
                 accum = 0.0f;
                 frames = 0;

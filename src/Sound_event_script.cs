@@ -20,7 +20,7 @@ public class Sound_event_script : MonoBehaviour{
 
 	public virtual void Awake(){
 		myTransform = transform;
-		playerTransform = (Transform)GameObject.FindWithTag("Player").transform;
+		playerTransform = GameObject.FindWithTag("Player").transform;
 		enabled = false;
 	}
 	

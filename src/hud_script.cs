@@ -244,7 +244,7 @@ public virtual void ThePauseMenu ()
     int X=0;
     for(int i=0;i<myPlayerData.inventory.Length;i++){
         X=(int)Mathf.Abs(i%3);
-        Y=(int)(i/3);
+        Y=i/3;
         if(myPlayerData.inventory[i]!=null)
             GUI.Button(new Rect((PauseRect.width/4)+(X*(PauseRect.width/4)), Y*(PauseRect.height/8), PauseRect.width/4, PauseRect.height/8), ((pickup_script)myPlayerData.inventory[i].GetComponent(typeof(pickup_script))).hud_texture);
         else
