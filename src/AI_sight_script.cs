@@ -75,10 +75,9 @@ public class AI_sight_script : MonoBehaviour
             if (((senseTarget.type > 0) && (senseTarget.type != myType)))
             {
                 Vector3 targetPosition = senseTarget.transform.position;
-                RaycastHit[] hits = null;
                 // The sphere radius is a third of the owner's x scale and the cast length is the
                 // distance to the target, so only hits between the two count.
-                hits = Physics.SphereCastAll(ownerTransform.position, ((ownerTransform.localScale.x) / 3), targetPosition - ownerTransform.position, Vector3.Distance(ownerTransform.position, targetPosition), 768);
+                RaycastHit[] hits = Physics.SphereCastAll(ownerTransform.position, ((ownerTransform.localScale.x) / 3), targetPosition - ownerTransform.position, Vector3.Distance(ownerTransform.position, targetPosition), 768);
                 bool canHear = true;
                 foreach (RaycastHit hit in hits)
                 {

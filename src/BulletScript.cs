@@ -38,7 +38,6 @@ public class BulletScript : MonoBehaviour
         if ((cullMaskUsed == true))
             myTransform.Translate(Vector3.back * Vector3.Distance(cameraTransform.position, myTransform.position), cameraTransform);
         RaycastHit hit;
-        hit = default(RaycastHit);
         if (Physics.Raycast(myTransform.position, myTransform.forward, out hit, maxDist, 768))
         {
             Transform tempHitTransform = hit.transform;

@@ -64,9 +64,8 @@ public class EnemyBodyScript : MonoBehaviour
 		parentLastPos = parentToFollow.position;
 		// With turnSpeed 10 and a 0.02 s frame, the body closes 20% of the remaining turn.
 		transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, turnSpeed * Time.deltaTime);
-		RaycastHit[] hits = null;
 		// The ray starts 100 units above the body and points straight down.
-		hits = Physics.RaycastAll(new Ray(transform.position + new Vector3(0f, 100f, 0f), Vector3.up * -1f));
+		RaycastHit[] hits = Physics.RaycastAll(new Ray(transform.position + new Vector3(0f, 100f, 0f), Vector3.up * -1f));
 		int hitIndex = 0;
 		int hitCount = hits.Length;
 		while (hitIndex < hitCount)
@@ -96,20 +95,18 @@ public class EnemyBodyScript : MonoBehaviour
 		if (!(enemyHealth > 0f))
 		{
 			int i = 0;
-			Rigidbody[] bodies = rigidbodies;
-			int bodyCount = bodies.Length;
+			int bodyCount = rigidbodies.Length;
 			while (i < bodyCount)
 			{
-				Rigidbody body = bodies[i];
+				Rigidbody body = rigidbodies[i];
 				body.isKinematic = false;
 				i++;
 			}
 			int j = 0;
-			InverseKinematicArmScript[] armScripts = armParentScripts;
-			int armCount = armScripts.Length;
+			int armCount = armParentScripts.Length;
 			while (j < armCount)
 			{
-				armScripts[j].enabled = false;
+				armParentScripts[j].enabled = false;
 				j++;
 			}
 			animation.enabled = false;

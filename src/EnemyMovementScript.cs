@@ -372,7 +372,6 @@ public class EnemyMovementScript: MonoBehaviour
                 case specialAttackList.charge:
                 {
                     Vector3 chargeTarget;
-                    chargeTarget = new Vector3();
                     if(directToPlayer)
                     {
                         chargeTarget = myVision.lastSeen;
@@ -419,7 +418,6 @@ public class EnemyMovementScript: MonoBehaviour
                         if(!specialAttackInUse && distance >= myData.atkRange)
                         {
                             RaycastHit hit;
-                            hit = new RaycastHit();
                             if(Physics.Raycast(myTransform.position,targetTransform.position - myTransform.position,out hit,distance,512))
                             {
                                 if(hit.transform.tag == "Destroyable")
@@ -555,8 +553,7 @@ public class EnemyMovementScript: MonoBehaviour
             if(destinationCell != myData.currentCell && destinationCell != null)
             {
                 directPath = true;
-                RaycastHit[] hits = null;
-                hits = Physics.RaycastAll(myTransform.position,destination - myTransform.position,Vector3.Distance(myTransform.position,destination),512);
+                RaycastHit[] hits = Physics.RaycastAll(myTransform.position,destination - myTransform.position,Vector3.Distance(myTransform.position,destination),512);
                 for(int i = 0; i < hits.Length; i++)
                 {
                     if(hits[i].transform.tag == "LevelParts" || hits[i].transform.tag == "Door")
@@ -577,7 +574,6 @@ public class EnemyMovementScript: MonoBehaviour
         }
 
         Vector3 moveTarget;
-        moveTarget = new Vector3();
         if(goalDoor != null)
         {
             moveTarget = goalDoor.transform.position;

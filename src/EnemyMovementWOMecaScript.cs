@@ -299,7 +299,6 @@ public class EnemyMovementWOMecaScript: MonoBehaviour
         }
 
         Vector3 moveTarget;
-        moveTarget = new Vector3();
         if(goalDoor != null)
         {
             moveTarget = goalDoor.transform.position;
@@ -328,7 +327,6 @@ public class EnemyMovementWOMecaScript: MonoBehaviour
         {
             arrivedLastDestination = false;
             RaycastHit hit;
-            hit = new RaycastHit();
             if(Physics.Raycast(transform.position,transform.forward,out hit,transform.localScale.x,512))
             {
                 if(hit.transform.tag == "Destroyable")

@@ -92,7 +92,6 @@ public class FPSInputController : MonoBehaviour {
 	}
 	
 	public virtual void LateUpdate() {
-		var temp_this = this;
 		if(char_data.hp < 1) {
 			Application.LoadLevel(0);
 		}
@@ -136,14 +135,13 @@ public class FPSInputController : MonoBehaviour {
 			currentState = mindState.Calm;
 			currentStateTimer = 0F;
 		}
-		var state = currentState;
-		if(state == mindState.Stressed) {
+		if(currentState == mindState.Stressed) {
 			if(this.audio.clip != stressedStateSound && this.audio.clip != scareSound || this.audio.isPlaying == false) {
 				this.audio.clip = stressedStateSound;
 				this.audio.Play();
 			}
 		}
-		else if(state == mindState.Transitory) {
+		else if(currentState == mindState.Transitory) {
 			if(this.audio.clip == stressedStateSound && this.audio.isPlaying == false) {
 				currentStateTimer = timeToSwapState;
 				this.audio.clip = transitoryStateSound;
@@ -175,8 +173,8 @@ public class FPSInputController : MonoBehaviour {
 		if(char_data.current_weapon != null) {
 			weaponType = ((weapon_script)char_data.current_weapon.GetComponent(typeof(weapon_script))).type;
 			anim.SetInteger(hash.weaponInt, weaponType);
-			if(weaponType == 0) temp_this.meleeBehaviour();
-			else if(weaponType > 0) temp_this.gunBehaviour();
+			if(weaponType == 0) meleeBehaviour();
+			else if(weaponType > 0) gunBehaviour();
 		}
 		else {
 			anim.SetInteger(hash.weaponInt, -1);

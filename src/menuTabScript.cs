@@ -109,8 +109,7 @@ public class menuTabScript : MonoBehaviour {
 			vsync = GUILayout.Toolbar(vsync, new string[]{ "Don't VSync", "Every VBlank", "Every Second VBlank" });
 			
 			GUILayout.Label("Anisotropic Filtering: ");
-			int af;
-			af = 0;
+			int af = 0;
 			switch( QualitySettings.anisotropicFiltering ) {
 			case AnisotropicFiltering.Enable:
 				af = 1;
