@@ -54,11 +54,11 @@ public class AI_sight_script : MonoBehaviour
             // When not centered, the volume is pushed forward half its depth along the owner's
             // yaw, which is converted from degrees to radians. z moves by the cosine and x by the
             // sine, so at a yaw of 90 the centre moves sizeZ/2 along +x.
-            float z = myTransform.position.z + Mathf.Cos(((ownerTransform.rotation.eulerAngles.y) * 0.017453292f)) * ((sizeZ / 2));
+            float z = myTransform.position.z + Mathf.Cos(((ownerTransform.rotation.eulerAngles.y) * Mathf.Deg2Rad)) * ((sizeZ / 2));
             Vector3 positionZ = myTransform.position;
             positionZ.z = z;
             myTransform.position = positionZ;
-            float x = myTransform.position.x + Mathf.Sin(((ownerTransform.rotation.eulerAngles.y) * 0.017453292f)) * ((sizeZ / 2));
+            float x = myTransform.position.x + Mathf.Sin(((ownerTransform.rotation.eulerAngles.y) * Mathf.Deg2Rad)) * ((sizeZ / 2));
             Vector3 positionX = myTransform.position;
             positionX.x = x;
             myTransform.position = positionX;

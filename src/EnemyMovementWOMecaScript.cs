@@ -58,31 +58,31 @@ public class EnemyMovementWOMecaScript: MonoBehaviour
 
                 switch(myType)
                 {
-                    case 0:
+                    case (int)behaviourType.searcherBehaviour:
                     {
                         searcherBehaviour();
                         break;
                     }
 
-                    case 1:
+                    case (int)behaviourType.stationaryBehaviour:
                     {
                         stationaryBehaviour();
                         break;
                     }
 
-                    case 2:
+                    case (int)behaviourType.stationaryTillFirstTargetBehaviour:
                     {
                         stationaryTillFirstTargetBehaviour();
                         break;
                     }
 
-                    case 3:
+                    case (int)behaviourType.autoFollowBehaviour:
                     {
                         autoFollowBehaviour();
                         break;
                     }
 
-                    case 4:
+                    case (int)behaviourType.checkPointsBehaviour:
                     {
                         checkPointsBehaviour();
                         break;
