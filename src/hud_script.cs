@@ -72,60 +72,40 @@ public virtual void Awake ()
     myPlayerData=(char_data_script)GameObject.FindWithTag("Player").GetComponent(typeof(char_data_script));
     
     //火
-    float tempFixPosRight = (Screen.width-5-Fire_2.pixelInset.width)/Screen.width;
-    SetPosX(Fire_2.transform, tempFixPosRight);
-    float tempFixPosDown = 5f/Screen.height;
-    SetPosY(Fire_2.transform, tempFixPosDown);
-    float tempFixPosLeft = (Fire_2.transform.position.x*Screen.width-Fire_1.pixelInset.width)/Screen.width;
-    SetPosX(Fire_1.transform, tempFixPosLeft);
-    float tempFixPosUp = (Fire_2.transform.position.y*Screen.height+Fire_2.pixelInset.height+2)/Screen.height;
-    SetPosY(Fire_1.transform, tempFixPosUp);
+    SetPosX(Fire_2.transform, (Screen.width-5-Fire_2.pixelInset.width)/Screen.width);
+    SetPosY(Fire_2.transform, 5f/Screen.height);
+    SetPosX(Fire_1.transform, (Fire_2.transform.position.x*Screen.width-Fire_1.pixelInset.width)/Screen.width);
+    SetPosY(Fire_1.transform, (Fire_2.transform.position.y*Screen.height+Fire_2.pixelInset.height+2)/Screen.height);
     //换弹
-    float tempFixPosLeft1 = (Fire_2.transform.position.x*Screen.width-Reload.pixelInset.width)/Screen.width;
-    SetPosX(Reload.transform, tempFixPosLeft1);
-    float tempFixPosUp1 = (Fire_1.transform.position.y*Screen.height+Fire_1.pixelInset.height+2)/Screen.height;
-    SetPosY(Reload.transform, tempFixPosUp1);
+    SetPosX(Reload.transform, (Fire_2.transform.position.x*Screen.width-Reload.pixelInset.width)/Screen.width);
+    SetPosY(Reload.transform, (Fire_1.transform.position.y*Screen.height+Fire_1.pixelInset.height+2)/Screen.height);
     //使用
-    float tempFixPosLeft2 = (Fire_2.transform.position.x*Screen.width+Fire_2.pixelInset.width/2-Use.pixelInset.width/2)/Screen.width; //水平中线和Fire2的中线对齐
-    SetPosX(Use.transform, tempFixPosLeft2);
-    float tempFixPosUp2 = (Reload.transform.position.y*Screen.height+Reload.pixelInset.height+5)/Screen.height;
-    SetPosY(Use.transform, tempFixPosUp2);
+    SetPosX(Use.transform, (Fire_2.transform.position.x*Screen.width+Fire_2.pixelInset.width/2-Use.pixelInset.width/2)/Screen.width); //水平中线和Fire2的中线对齐
+    SetPosY(Use.transform, (Reload.transform.position.y*Screen.height+Reload.pixelInset.height+5)/Screen.height);
     //使用2
-    float tempFixPosLeft3 = (Use.transform.position.x*Screen.width-5-Use2.pixelInset.width)/Screen.width; 
-    SetPosX(Use2.transform, tempFixPosLeft3);
-    float tempFixPosUp3 = Use.transform.position.y; //水平中线对齐
-    SetPosY(Use2.transform, tempFixPosUp3);
+    SetPosX(Use2.transform, (Use.transform.position.x*Screen.width-5-Use2.pixelInset.width)/Screen.width);
+    SetPosY(Use2.transform, Use.transform.position.y); //水平中线对齐
 
     //Weap_r
-    float tempFixPosRight1 = (Screen.width-5-Weap_r.pixelInset.width)/Screen.width;
-    SetPosX(Weap_r.transform, tempFixPosRight1);
-    float tempFixPosUp4 = (Screen.height-5-Weap_r.pixelInset.height)/Screen.height;
-    SetPosY(Weap_r.transform, tempFixPosUp4);
+    SetPosX(Weap_r.transform, (Screen.width-5-Weap_r.pixelInset.width)/Screen.width);
+    SetPosY(Weap_r.transform, (Screen.height-5-Weap_r.pixelInset.height)/Screen.height);
     //weap_l
-    float tempFixPos = (Weap_r.transform.position.x*Screen.width-10-Weap_l.pixelInset.height*2-Weap_l.pixelInset.width)/Screen.width;
-    SetPosX(Weap_l.transform, tempFixPos);
-    float tempFixPosUp5 = Weap_r.transform.position.y; //水平中线对齐
-    SetPosY(Weap_l.transform, tempFixPosUp5);
+    SetPosX(Weap_l.transform, (Weap_r.transform.position.x*Screen.width-10-Weap_l.pixelInset.height*2-Weap_l.pixelInset.width)/Screen.width);
+    SetPosY(Weap_l.transform, Weap_r.transform.position.y); //水平中线对齐
     //获取weapRect
     WeapRect = new Rect(Weap_l.transform.position.x*Screen.width+Weap_l.pixelInset.width+5,Weap_r.transform.position.y,Weap_l.pixelInset.height*2,Weap_r.pixelInset.height); //*screen.width是像素点
 
     //手电Flash
-    float tempFixPosLeft4 = 5f/Screen.width;
-    SetPosX(Flash.transform, tempFixPosLeft4);
-    float tempFixPosUp6 = 2f/3f;
-    SetPosY(Flash.transform, tempFixPosUp6);
+    SetPosX(Flash.transform, 5f/Screen.width);
+    SetPosY(Flash.transform, 2f/3f);
     Flash.enabled = false;
     
     //背包Bag-----------------------------------
-    float tempFixPosLeft5 = (Flash.transform.position.x*Screen.width+Flash.pixelInset.width/2 - Bag.pixelInset.width/2)/Screen.width;
-    SetPosX(Bag.transform, tempFixPosLeft5);
-    float tempFixPosUp7 = (Flash.transform.position.y*Screen.height+Flash.pixelInset.height+10)/Screen.height;
-    SetPosY(Bag.transform, tempFixPosUp7);
+    SetPosX(Bag.transform, (Flash.transform.position.x*Screen.width+Flash.pixelInset.width/2 - Bag.pixelInset.width/2)/Screen.width);
+    SetPosY(Bag.transform, (Flash.transform.position.y*Screen.height+Flash.pixelInset.height+10)/Screen.height);
     //对话框
-    float tempFixPosLeft6 = (Bag.transform.position.x*Screen.width+Bag.pixelInset.width+15)/Screen.width;
-    SetPosX(dialogLabel.transform, tempFixPosLeft6);
-    float tempFixPosUp8 = (Bag.transform.position.y*Screen.height+Bag.pixelInset.height)/Screen.height;
-    SetPosY(dialogLabel.transform, tempFixPosUp8);
+    SetPosX(dialogLabel.transform, (Bag.transform.position.x*Screen.width+Bag.pixelInset.width+15)/Screen.width);
+    SetPosY(dialogLabel.transform, (Bag.transform.position.y*Screen.height+Bag.pixelInset.height)/Screen.height);
 
     //暂停键
     PauseRect = new Rect(2*Bag.transform.position.x*Screen.width+Bag.pixelInset.width, 5f, Screen.width-(2*Bag.transform.position.x*Screen.width+Bag.pixelInset.width)-5f, Screen.height-10f); 
