@@ -78,18 +78,18 @@ public class AI_sight_script : MonoBehaviour
                 // The sphere radius is a third of the owner's x scale and the cast length is the
                 // distance to the target, so only hits between the two count.
                 RaycastHit[] hits = Physics.SphereCastAll(ownerTransform.position, ((ownerTransform.localScale.x) / 3), targetPosition - ownerTransform.position, Vector3.Distance(ownerTransform.position, targetPosition), 768);
-                bool canHear = true;
+                bool canSee = true;
                 foreach (RaycastHit hit in hits)
                 {
                     // Only level parts and doors block; any other hit along the path leaves the
                     // target sensed.
                     if (((hit.transform.tag == "LevelParts") || (hit.transform.tag == "Door")))
                     {
-                        canHear = false;
+                        canSee = false;
                         break;
                     }
                 }
-                if ((canHear == true))
+                if ((canSee == true))
                 {
                     target = senseTarget;
                     lastSeen = target.transform.position;
